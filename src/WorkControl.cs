@@ -180,10 +180,11 @@ namespace ObraVex
         public void ShowRunForm(bool isShow)
         {
             // Commands are sent to each runner's main window. A runner that has exited or has no
-            // window only causes an ignored error.
+            // window only causes an ignored error. The loops go over a copy, as runners that exit
+            // or a Stop during DoEvents change dicWorkprocess.
             if (isShow)
             {
-                foreach (var item in dicWorkprocess)
+                foreach (var item in new Dictionary<string, Process>(dicWorkprocess))
                 {
                     try
                     {
@@ -197,7 +198,7 @@ namespace ObraVex
             }
             else
             {
-                foreach (var item in dicWorkprocess)
+                foreach (var item in new Dictionary<string, Process>(dicWorkprocess))
                 {
                     try
                     {
@@ -465,12 +466,12 @@ namespace ObraVex
             {
                 dicWorkprocess.Remove(pid);
             }
+            ppp.Close();
             txtLog.AppendText("退出进程" + pid + "\r\n");
 
-            // Finishing is reported only when no runner is left and the run count is reached. With
-            // RunNum 0, currRunNum >= 0 also holds, so a pause with no live runners fires CallBack
-            // too.
-            if (dicWorkprocess.Count == 0 && currRunNum >= runNum)
+            // Finishing is reported only when no runner is left and the run count is reached. An
+            // endless run (RunNum 0) never finishes here; only Stop ends it.
+            if (dicWorkprocess.Count == 0 && runNum != 0 && currRunNum >= runNum)
             {
                 btnStart.Enabled = true;
                 btnStop.Enabled = false;

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -82,29 +83,56 @@ namespace ObraVex.Tests
             string profile = Path.Combine(Ui.StartupDir, "FirefoxProfile");
             string entries = Path.Combine(profile, "DefaultProfile", "cache2", "entries");
             string storage = Path.Combine(profile, "DefaultProfile", "storage", "default");
-            WorkControl work = new WorkControl { ScriptPath = "Script", ThreadInterval = 100 };
+            // The first runner exits after two seconds, before the second starts at three.
+            WorkControl work = new WorkControl { ScriptPath = "Script", ThreadInterval = 3000 };
             using (Ui.Host(work))
             {
                 work.RunNum = 0;
+                int callbacks = 0;
+                work.CallBack += (s, e) => callbacks++;
                 Directory.CreateDirectory(Path.Combine(entries, "e"));
                 Directory.CreateDirectory(Path.Combine(storage, "s"));
                 List<string> runnerDirs = new List<string>();
-                Ui.After(700, () =>
+                string logAtStop = null;
+                bool buttonsShowRunning = false;
+                Ui.After(3500, () =>
                 {
+                    logAtStop = Ui.Log(work);
+                    buttonsShowRunning = !Ui.Find<Button>(work, "btnStart").Enabled && Ui.Find<Button>(work, "btnStop").Enabled;
                     foreach (int pid in Ui.Runners().Keys)
                     {
                         runnerDirs.Add(Directory.CreateDirectory(Path.Combine(profile, pid.ToString())).FullName);
                     }
-                    Ui.Find<Button>(work, "btnStop").PerformClick();
+                    work.Stop();
                 });
 
                 work.Start();
+                Assert.Contains("退出进程", logAtStop);
+                Assert.True(buttonsShowRunning);
+                Assert.Equal(0, callbacks);
                 Ui.WaitFor(() => Ui.Runners().Count == 0, 1);
                 Assert.True(Ui.Find<Button>(work, "btnStart").Enabled);
                 Assert.Empty(Directory.GetFileSystemEntries(entries));
                 Assert.Empty(Directory.GetFileSystemEntries(storage));
                 Assert.Single(runnerDirs);
                 Ui.WaitFor(() => !Directory.Exists(runnerDirs[0]));
+            }
+        }
+
+        [Fact]
+        public void ShowRunFormBox_GoesOverTheRunners_WhileTheyExit()
+        {
+            Ui.Script("Script");
+            WorkControl work = new WorkControl { ScriptPath = "Script", RunFormNum = 2, ThreadInterval = 100 };
+            using (Ui.Host(work))
+            {
+                work.RunNum = 2;
+                work.Start();
+                // Both runners exit meanwhile; their Exited events wait for the next message pump.
+                Thread.Sleep(3000);
+                Ui.Find<CheckBox>(work, "cbIsShowForm").Checked = false;
+                Ui.WaitFor(() => Ui.Log(work).Contains("运行完毕"));
+                Assert.False(work.IsShowRun);
             }
         }
 
