@@ -188,25 +188,31 @@ namespace ObraVex
             {
                 case "每天运行":
                     rbEveryDay.Checked = true;
-                    // Setting Text parses the stored string into the picker; a value it cannot
-                    // parse throws, and the catch keeps the designer default.
-                    try { this.dtpTime.Text = 主窗口.iniFile.IniReadValue("定时设置", "每天时间"); }
-                    catch { /* keep default */ }
                     break;
 
                 case "间隔运行":
                     rbEveryTime.Checked = true;
-                    // txtMinutes takes the stored text as is, with no number check here; an empty
-                    // value leaves the box blank rather than "20".
-                    try { this.txtMinutes.Text = 主窗口.iniFile.IniReadValue("定时设置", "间隔分钟"); }
-                    catch { /* keep default */ }
                     break;
 
                 default:
                     rbOnlyOnce.Checked = true;
-                    try { this.dtpDateTime.Text = 主窗口.iniFile.IniReadValue("定时设置", "指定时间"); }
-                    catch { /* keep default */ }
                     break;
+            }
+
+            // BtnOK_Click saves all three values with the mode, so once a mode is saved each value
+            // is loaded, whatever the mode; before that the designer defaults stay.
+            if (method != "")
+            {
+                // Setting Text parses the stored string into the picker; a value it cannot
+                // parse throws, and the catch keeps the designer default.
+                try { this.dtpTime.Text = 主窗口.iniFile.IniReadValue("定时设置", "每天时间"); }
+                catch { /* keep default */ }
+                // txtMinutes takes the stored text as is, with no number check here; an empty
+                // value leaves the box blank rather than "20".
+                try { this.txtMinutes.Text = 主窗口.iniFile.IniReadValue("定时设置", "间隔分钟"); }
+                catch { /* keep default */ }
+                try { this.dtpDateTime.Text = 主窗口.iniFile.IniReadValue("定时设置", "指定时间"); }
+                catch { /* keep default */ }
             }
 
             // Max run count settings
