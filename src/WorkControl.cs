@@ -258,7 +258,7 @@ namespace ObraVex
                 isEnableVars = true;
             }
 
-            AppSdk.Vip xsrc = new AppSdk.Vip();
+            AppSdk.Vip vip = new AppSdk.Vip();
 
             // A RunNum of 0 means run endlessly, as the label next to the box says; otherwise
             // exactly RunNum runners are started in total. The loop spins on the UI thread and
@@ -285,7 +285,7 @@ namespace ObraVex
                         // the dictionaries between starts reach later runners.
                         strVarConfigFileName = SaveVarConfig();
                     }
-                    Process pro = xsrc.StartRun(scriptPath, this.Handle.ToString(), strRunnerFile, isEnableRunnerLog, isOnlyCustomLog, isShowRun, strVarConfigFileName);
+                    Process pro = vip.StartRun(scriptPath, this.Handle.ToString(), strRunnerFile, isEnableRunnerLog, isOnlyCustomLog, isShowRun, strVarConfigFileName);
                     // Routes Exited onto the UI thread so pro_Exited can touch controls and
                     // dicWorkprocess without locking.
                     pro.SynchronizingObject = this;
@@ -308,8 +308,8 @@ namespace ObraVex
         /// </summary>
         private void Delay(int Millisecond)
         {
-            DateTime var_datetime = System.DateTime.Now;
-            while (var_datetime.AddMilliseconds(Millisecond) > System.DateTime.Now && !bIsStop)
+            DateTime startTime = System.DateTime.Now;
+            while (startTime.AddMilliseconds(Millisecond) > System.DateTime.Now && !bIsStop)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
@@ -321,8 +321,8 @@ namespace ObraVex
         /// </summary>
         private void Delay2(int Millisecond)
         {
-            DateTime var_datetime = System.DateTime.Now;
-            while (var_datetime.AddMilliseconds(Millisecond) > System.DateTime.Now)
+            DateTime startTime = System.DateTime.Now;
+            while (startTime.AddMilliseconds(Millisecond) > System.DateTime.Now)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
@@ -458,15 +458,15 @@ namespace ObraVex
 
         void pro_Exited(object sender, EventArgs e)
         {
-            Process ppp = (Process)sender;
+            Process pro = (Process)sender;
             // Id is read before anything else. The key must match the one used in RunScript or the
             // entry stays in the dictionary and blocks a slot.
-            string pid = ppp.Id.ToString();
+            string pid = pro.Id.ToString();
             if (dicWorkprocess.ContainsKey(pid))
             {
                 dicWorkprocess.Remove(pid);
             }
-            ppp.Close();
+            pro.Close();
             txtLog.AppendText("退出进程" + pid + "\r\n");
 
             // Finishing is reported only when no runner is left and the run count is reached. An
@@ -543,19 +543,19 @@ namespace ObraVex
         private void DelCache(object pid)
         {
             string strPid = pid.ToString();
-            string strPiIddir = Path.Combine(strFirefoxProfileDir, strPid);
+            string strPidDir = Path.Combine(strFirefoxProfileDir, strPid);
             // The path check keeps ids such as "..\x" or rooted paths from deleting anything
             // outside the profile directory.
-            if (!String.IsNullOrEmpty(strPid) && IsUnderFolder(strFirefoxProfileDir, strPiIddir))
+            if (!String.IsNullOrEmpty(strPid) && IsUnderFolder(strFirefoxProfileDir, strPidDir))
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    if (Directory.Exists(strPiIddir))
+                    if (Directory.Exists(strPidDir))
                     {
                         Thread.Sleep(1000);
                         try
                         {
-                            Directory.Delete(strPiIddir, true);
+                            Directory.Delete(strPidDir, true);
                         }
                         catch
                         {
