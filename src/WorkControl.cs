@@ -495,7 +495,6 @@ namespace ObraVex
                         string[] strArray = cdata.lpData.Split(new string[] { "[§]" }, StringSplitOptions.None);
                         if (strArray.Length == 3)
                         {
-                            string strControlType = strArray[0];
                             string strActionType = strArray[1];
                             string strData = strArray[2];
                             switch (strActionType)
