@@ -6,7 +6,6 @@ namespace ObraVex
 {
     public class 定时设置 : Form
     {
-        private Control miniToolStrip;
         private Button btnCancel;
         private Button btnOK;
         private DateTimePicker dtpTime;
@@ -35,7 +34,6 @@ namespace ObraVex
         /// </summary>
         private void InitializeComponent()
         {
-            this.miniToolStrip = new Control();
             this.btnCancel = new Button();
             this.btnOK = new Button();
             this.dtpTime = new DateTimePicker();
@@ -48,12 +46,6 @@ namespace ObraVex
             this.cbIsLimit = new CheckBox();
             this.txtMaxNum = new TextBox();
             this.SuspendLayout();
-
-            // miniToolStrip
-            this.miniToolStrip.Location = new Point(0, 0);
-            this.miniToolStrip.Name = "miniToolStrip";
-            this.miniToolStrip.Size = new Size(0, 0);
-            this.miniToolStrip.TabIndex = 0;
 
             // btnCancel
             this.btnCancel.DialogResult = DialogResult.Cancel;
